@@ -61,9 +61,9 @@ public class GameControllerLevel4 : MonoBehaviour {
 
 		}
 		
-		// Completion needs an exact match: if kills skip past the target in one frame, this never
-		// fires. The IsLevelCompleted flag keeps the coroutine from starting twice.
-		if (Constants.PlayerHealth > 0 && Constants.IsLevelCompleted == false && NoOfEnemiesDestroyed == TargetNoOfLevelEnemies)
+		// Completion needs the target reached or passed. The IsLevelCompleted flag keeps the
+		// coroutine from starting twice.
+		if (Constants.PlayerHealth > 0 && Constants.IsLevelCompleted == false && NoOfEnemiesDestroyed >= TargetNoOfLevelEnemies)
 		{
 			
 			Debug.Log("Inside level completion checker");
@@ -142,8 +142,7 @@ public class GameControllerLevel4 : MonoBehaviour {
 	{
 		Constants.isGameOver=false;
 	
-		// Loads "Level1" whatever level this controller runs.
-		Application.LoadLevel("Level1");
+		Application.LoadLevel("Level4");
 	}
 
 	public void  GoToMainMenu()

@@ -58,9 +58,9 @@ public class GameControllerLevel5 : MonoBehaviour {
 			
 		}
 		
-		// Equality test: a kill count that jumps past 25 in one frame never completes the level.
-		// The flag stops a second coroutine.
-		if (Constants.PlayerHealth > 0 && Constants.IsLevelCompleted == false && NoOfEnemiesDestroyed == TargetNoOfLevelEnemies)
+		// A kill count that reaches or passes 25 completes the level. The flag stops a second
+		// coroutine.
+		if (Constants.PlayerHealth > 0 && Constants.IsLevelCompleted == false && NoOfEnemiesDestroyed >= TargetNoOfLevelEnemies)
 		{
 			
 			Debug.Log("Inside level completion checker");
@@ -136,8 +136,7 @@ public class GameControllerLevel5 : MonoBehaviour {
 	{
 		Constants.isGameOver=false;
 
-		// Reload always goes to "Level1", not to this level.
-		Application.LoadLevel("Level1");
+		Application.LoadLevel("Level5");
 	}
 
 	public void  GoToMainMenu()

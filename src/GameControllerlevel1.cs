@@ -57,9 +57,8 @@ public class GameControllerlevel1 : MonoBehaviour {
 			
 		}
 		
-		// Exact match with the target of 8: if the count overshoots it in one frame, completion
-		// never fires.
-		if (Constants.PlayerHealth > 0 && Constants.IsLevelCompleted == false && NoOfEnemiesDestroyed == TargetNoOfLevelEnemies)
+		// Reaching or passing the target of 8 completes the level, once.
+		if (Constants.PlayerHealth > 0 && Constants.IsLevelCompleted == false && NoOfEnemiesDestroyed >= TargetNoOfLevelEnemies)
 		{
 			
 			Debug.Log("Inside level completion checker");
