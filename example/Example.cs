@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Example {
 
-	public static readonly Dictionary<string, Type> Levels = new Dictionary<string, Type> {
+	static readonly Dictionary<string, Type> Levels = new Dictionary<string, Type> {
 		{ "Level1", typeof(GameControllerlevel1) }, { "Level4", typeof(GameControllerLevel4) }, { "Level5", typeof(GameControllerLevel5) } };
 
 	static readonly Dictionary<string, string> Buttons = new Dictionary<string, string> {

@@ -54,7 +54,7 @@ namespace UnityEngine {
 			if (active == value)
 				return;
 			active = value;
-			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray())
+			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>())
 				Engine.Call(b, value ? "OnEnable" : "OnDisable");
 		}
 
@@ -94,7 +94,7 @@ namespace UnityEngine {
 		// Calls the named method on every MonoBehaviour of this object that has it.
 		public void SendMessage(string methodName)
 		{
-			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray())
+			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>())
 				Engine.Call(b, methodName);
 		}
 	}
@@ -133,7 +133,7 @@ namespace UnityEngine {
 		// Runs the coroutine to its first yield at once; Engine.RunFrame steps it from the next frame.
 		public void StartCoroutine(IEnumerator routine)
 		{
-			Engine.Routine r = new Engine.Routine { owner = this, steps = routine };
+			Engine.Routine r = new Engine.Routine { steps = routine };
 			Engine.routines.Add(r);
 			r.Step(0);
 		}
@@ -197,7 +197,6 @@ namespace UnityEngine {
 		internal static readonly List<Routine> routines = new List<Routine>();
 
 		internal class Routine {
-			public MonoBehaviour owner;
 			public IEnumerator steps;
 			float wait;
 
@@ -222,7 +221,7 @@ namespace UnityEngine {
 			MonoBehaviour[] behaviours = scene.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
 			Routine[] waiting = routines.ToArray();
 			foreach (MonoBehaviour b in behaviours) {
-				if (!b.gameObject.activeSelf || !b.gameObject.components.Contains(b))
+				if (!b.gameObject.activeSelf)
 					continue;
 				if (!b.started) {
 					b.started = true;
@@ -231,7 +230,7 @@ namespace UnityEngine {
 				Call(b, "Update");
 			}
 			foreach (Routine r in waiting)
-				if (routines.Contains(r) && r.owner.gameObject.activeSelf)
+				if (routines.Contains(r))
 					r.Step(Time.deltaTime);
 		}
 
