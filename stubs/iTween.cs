@@ -8,7 +8,7 @@ public class iTween : MonoBehaviour {
 
 	Hashtable args;
 	bool fade;
-	float elapsed, from, to;
+	float delay, time, elapsed, from, to;
 	bool running;
 
 	public static Hashtable Hash(params object[] args)
@@ -36,6 +36,8 @@ public class iTween : MonoBehaviour {
 		iTween tween = target.AddComponent<iTween>();
 		tween.args = args;
 		tween.fade = fade;
+		tween.delay = tween.Get("delay", 0);
+		tween.time = tween.Get("time", 1);
 	}
 
 	float Get(string key, float otherwise)
@@ -45,7 +47,6 @@ public class iTween : MonoBehaviour {
 
 	void Update () {
 		elapsed += Time.deltaTime;
-		float delay = Get("delay", 0), time = Get("time", 1);
 		if(elapsed < delay)
 			return;
 		if(!running)
