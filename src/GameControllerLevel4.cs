@@ -72,7 +72,7 @@ public class GameControllerLevel4 : MonoBehaviour {
 			
 			
 		}
-		else if (Constants.PlayerHealth < 0 && Constants.isGameOver == false)
+		else if (Constants.PlayerHealth <= 0 && Constants.isGameOver == false)
 		{
 			
 			Constants.isGameOver = true;

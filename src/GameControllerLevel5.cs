@@ -69,7 +69,7 @@ public class GameControllerLevel5 : MonoBehaviour {
 
 			
 		}
-		else if (Constants.PlayerHealth < 0 && Constants.isGameOver == false)
+		else if (Constants.PlayerHealth <= 0 && Constants.isGameOver == false)
 		{
 			
 			Constants.isGameOver = true;

@@ -67,7 +67,7 @@ public class GameControllerlevel1 : MonoBehaviour {
 			
 			
 		}
-		else if (Constants.PlayerHealth < 0 && Constants.isGameOver == false)
+		else if (Constants.PlayerHealth <= 0 && Constants.isGameOver == false)
 		{
 			
 			Constants.isGameOver = true;

@@ -117,15 +117,17 @@ public class LevelTests {
 	}
 
 	[Theory, MemberData(nameof(Scenes))]
-	public void HealthBelowZeroEndsTheGame(string level)
+	public void HealthAtOrBelowZeroEndsTheGame(string level)
 	{
-		Start(level);
-		Constants.PlayerHealth = -1;
-		Example.Wait(0);
-		Assert.True(Constants.isGameOver);
-		Assert.True(Shown("onScreenBlood"));
-		Assert.True(Shown("GameOverLayer"));
-		Assert.Equal(0f, Time.timeScale);
+		foreach (float health in new[] { 0f, -1f }) {
+			Start(level);
+			Constants.PlayerHealth = health;
+			Example.Wait(0);
+			Assert.True(Constants.isGameOver);
+			Assert.True(Shown("onScreenBlood"));
+			Assert.True(Shown("GameOverLayer"));
+			Assert.Equal(0f, Time.timeScale);
+		}
 	}
 
 	[Theory, MemberData(nameof(Scenes))]
